@@ -1,0 +1,74 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class loadSceneScript : MonoBehaviour
+{
+	private GameManager manager;
+
+		// Use this for initialization
+    void Start() {
+		manager = GameObject.FindGameObjectWithTag("AudioManager").GetComponent<GameManager>();
+    }
+	
+	//loads main menu after saving data
+    public void loadMenu() {
+		save();
+        SceneManager.LoadScene(0);
+		manager.disableFronts();
+    }
+
+    public void setScene() {
+        LevelCard loader = (LevelCard)GetComponent<DisplayCard>().card;
+		manager.loadLevel(loader);
+		bool setAlready = false;
+		// Entries begin with the scene index, so a level is added only when no entry for it exists
+		// yet.
+		foreach (string str in StaticVariables.levels)
+		{
+			if (!str.Equals(string.Empty))
+			{
+				string[] levelInfo = str.Split(',');
+       			int levelInd = int.Parse(levelInfo[0]);
+				if (levelInd == loader.sceneLoader)
+				{
+					setAlready = true;
+					return;
+				}
+			}
+		}
+		if (!setAlready)
+			StaticVariables.levels.Add(loader.sceneLoader + "," + loader.purchased + ",");
+    }
+    public void setCar() {
+        CarCard loader = (CarCard)GetComponent<DisplayCard>().card;
+		manager.loadCar(loader);
+		bool setAlready = false;
+		// Car entries begin with "c" plus the car number; that prefix is the match, so "c1" also
+		// matches "c12".
+		foreach (string str in StaticVariables.cars)
+		{
+			if (!str.Equals(string.Empty))
+			{
+				if (str.StartsWith("c" + loader.number))//exists
+				{
+					setAlready = true;
+					return;
+				}
+			}
+		}
+		if (!setAlready)
+			StaticVariables.cars.Add("c" + loader.number + "," + loader.purchased + ",0.0,0.0,0.0,0.0,");
+	}
+
+	//loads the scene that the user has chosen after saving data
+    public void loadScene() {
+		save();
+        SceneManager.LoadScene(manager.sceneToLoad);
+    }
+
+
+	public void save()
+	{
+		manager.saveData();
+	}
+}

@@ -1,0 +1,57 @@
+using UnityEngine;
+
+/// <summary>
+/// Serialises the chosen car, its upgrades and the level's best distance through GameManager.
+/// </summary>
+public class saveCarScript : MonoBehaviour
+{
+    private GameManager manager;
+    // Use this for initialization
+    void Start()
+    {
+        manager = GameObject.FindGameObjectWithTag("AudioManager").GetComponent<GameManager>();
+    }
+
+    public void OnApplicationQuit()
+    {
+        saveCarInfo();
+    }
+
+    public void saveInfo()
+    {
+        saveCarInfo();
+        saveLevelInfo();
+    }
+    public void saveCarInfo()
+    {
+        string saveString = string.Empty;
+        string saveData = saveString;
+        // Format: "c<number>,<purchased>," then "<upgradeLevel>.<upgradesAvailible>," per upgrade,
+        // in list order; the reader must use the same order.
+        saveData += "c" + manager.carCard.number + ",";
+        saveData += manager.carCard.purchased + ",";
+        foreach (Upgrade up in manager.upgrades)
+        {
+            saveString = saveData;
+            saveData = saveString + up.upgradeLevel + "." + up.upgradesAvailible + ",";
+        }
+        manager.saveCarInfo(saveData);
+    }
+
+    public void saveLevelInfo()
+    {
+        string saveString = string.Empty;
+        string saveData = saveString;
+        LevelInfo level = manager.requestLevelInfo(manager.sceneToLoad);
+
+        int carid = manager.carCard.number;
+        // Requires an object tagged MainCar that has MyCustomUserControl; the distance is rounded
+        // to whole metres.
+        int distance = Mathf.RoundToInt(GameObject.FindGameObjectWithTag("MainCar").GetComponent<MyCarScripts.MyCustomUserControl>().furthestDistance);
+
+        level.updateDistance(carid, distance);
+
+        saveData = level.ToString();
+        manager.saveLevelInfo(saveData);
+    }
+}
