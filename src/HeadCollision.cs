@@ -1,5 +1,5 @@
 using UnityEngine;
-using MyCarScripts;
+using UnityStandardAssets.Vehicles.Car;
 
 public class HeadCollision : MonoBehaviour {
 
@@ -16,7 +16,7 @@ public class HeadCollision : MonoBehaviour {
     {
         if (other.gameObject.tag.Equals("Terrain"))
         {
-            car.GetComponent<MyCustomUserControl>().headHit = true;
+            car.GetComponent<CarUserControl>().headHit = true;
             // Becomes solid once it hits the ground, so the head then rests on the terrain instead
             // of passing through.
             GetComponent<SphereCollider>().isTrigger = false;
@@ -27,7 +27,7 @@ public class HeadCollision : MonoBehaviour {
         distance = Vector3.Distance(car.transform.position, transform.position);
         // Past 10 units from the car the driver counts as thrown out.
         if (Vector3.Distance(car.transform.position, transform.position) > 10) {
-            car.GetComponent<MyCustomUserControl>().lostDriver = true;
+            car.GetComponent<CarUserControl>().lostDriver = true;
         }
     }
 }

@@ -45,9 +45,9 @@ public class saveCarScript : MonoBehaviour
         LevelInfo level = manager.requestLevelInfo(manager.sceneToLoad);
 
         int carid = manager.carCard.number;
-        // Requires an object tagged MainCar that has MyCustomUserControl; the distance is rounded
+        // Requires an object tagged MainCar that has CarUserControl; the distance is rounded
         // to whole metres.
-        int distance = Mathf.RoundToInt(GameObject.FindGameObjectWithTag("MainCar").GetComponent<MyCarScripts.MyCustomUserControl>().furthestDistance);
+        int distance = Mathf.RoundToInt(GameObject.FindGameObjectWithTag("MainCar").GetComponent<UnityStandardAssets.Vehicles.Car.CarUserControl>().furthestDistance);
 
         level.updateDistance(carid, distance);
 

@@ -16,6 +16,7 @@ namespace UnityStandardAssets.Vehicles.Car
         private float levelDistance = 100f;
         private float levelDistanceAddon = 50f;
         private float distanceFromCenter;
+        public float furthestDistance;
         private float consumptionRate;
         private UpdateCoins coins;
         private Slider fuelSlider;
@@ -136,6 +137,7 @@ namespace UnityStandardAssets.Vehicles.Car
             m_Car.Move(h,v,v,0f);
             // Shown in metres: 330 units from the origin reads as 100 m.
             distanceFromCenter = Vector3.Distance(new Vector3(0, 0, 0), m_Car.transform.position)/3.3f;
+            if (distanceFromCenter > furthestDistance) furthestDistance = distanceFromCenter;
             bool emitNew = false;
             if (distanceFromCenter>loadedDistance)
             {

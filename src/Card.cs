@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Card : ScriptableObject
+{
+    public bool purchased;
+}

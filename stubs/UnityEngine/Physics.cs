@@ -1,0 +1,357 @@
+// Stand-in for UnityEngine's physics and scene parts: colliders, Rigidbody, FixedJoint, Physics,
+// Mesh and MeshFilter, Terrain, Renderer and Material, AudioSource. The physics is plain, with no
+// mesh collision: the ground under a point is the top of the world bounds of the highest static
+// collider there.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+    public abstract class Collider : Component
+    {
+        public bool enabled = true;
+        public bool isTrigger;
+        public abstract Bounds bounds { get; }
+
+        internal static Bounds boundsOf(Transform t, Vector3 min, Vector3 max)
+        {
+            Vector3 lo = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue), hi = -lo;
+            for (int i = 0; i < 8; i++)
+            {
+                Vector3 p = t.TransformPoint(new Vector3((i & 1) == 0 ? min.x : max.x, (i & 2) == 0 ? min.y : max.y, (i & 4) == 0 ? min.z : max.z));
+                lo = new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z));
+                hi = new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z));
+            }
+            return new Bounds(lo, hi);
+        }
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 s = transform.lossyScale;
+                float r = radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
+                Vector3 c = transform.TransformPoint(center);
+                return new Bounds(c - Vector3.one * r, c + Vector3.one * r);
+            }
+        }
+    }
+
+    public class WheelCollider : SphereCollider
+    {
+        public float motorTorque;
+        public float brakeTorque;
+        public float steerAngle;
+        public bool isGrounded { get; internal set; }
+        public WheelCollider() { radius = 0.4f; }
+    }
+
+    public class MeshCollider : Collider
+    {
+        public Mesh sharedMesh;
+        public override Bounds bounds
+        {
+            get
+            {
+                Mesh m = sharedMesh ?? GetComponent<MeshFilter>()?.sharedMesh;
+                if (m == null) return new Bounds(transform.position, transform.position);
+                Bounds b = m.bounds;
+                return boundsOf(transform, b.min, b.max);
+            }
+        }
+    }
+
+    // The collider of a Terrain: the bounds of its heightmap.
+    public class TerrainCollider : Collider
+    {
+        public override Bounds bounds
+        {
+            get
+            {
+                TerrainData d = GetComponent<Terrain>().terrainData;
+                Vector3 p = transform.position;
+                return new Bounds(p, p + new Vector3(d.size.x, d.maxHeight() * d.size.y, d.size.z));
+            }
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public float mass = 1f;
+        public float drag;
+        public float angularDrag = 0.05f;
+        public bool isKinematic;
+        public bool useGravity = true;
+
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity = velocity + change(force, mode); }
+
+        public void AddRelativeTorque(Vector3 torque, ForceMode mode = ForceMode.Force)
+        {
+            // Turning inertia is taken as the mass.
+            angularVelocity = angularVelocity + change(transform.rotation * torque, mode);
+        }
+
+        Vector3 change(Vector3 v, ForceMode mode)
+        {
+            switch (mode)
+            {
+                case ForceMode.Force: return v * (Time.fixedDeltaTime / mass);
+                case ForceMode.Acceleration: return v * Time.fixedDeltaTime;
+                case ForceMode.Impulse: return v / mass;
+                default: return v;
+            }
+        }
+    }
+
+    public class FixedJoint : Component
+    {
+        public float breakForce = float.PositiveInfinity;
+    }
+
+    public static class Physics
+    {
+        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        internal static void reset() { gravity = new Vector3(0, -9.81f, 0); touching.Clear(); }
+
+        static bool live(Component c) { return !c.destroyed && c.gameObject.activeInHierarchy; }
+
+        static bool isStatic(Collider c)
+        {
+            for (Transform t = c.transform; t != null; t = t.parent)
+                if (t.GetComponent<Rigidbody>() != null) return false;
+            return true;
+        }
+
+        static void collect(Transform t, Rigidbody owner, List<Collider> into)
+        {
+            foreach (Collider c in t.GetComponents<Collider>())
+                if (c.enabled && !c.isTrigger) into.Add(c);
+            foreach (Transform child in t.children)
+                if (child.gameObject.activeSelf && (child.GetComponent<Rigidbody>() == null)) collect(child, owner, into);
+        }
+
+        // The top of the highest static collider whose bounds hold the point, or null.
+        static float? ground(List<Bounds> statics, float x, float z)
+        {
+            float? top = null;
+            foreach (Bounds b in statics)
+                if (x >= b.min.x && x <= b.max.x && z >= b.min.z && z <= b.max.z && (top == null || b.max.y > top))
+                    top = b.max.y;
+            return top;
+        }
+
+        internal static void step(float dt)
+        {
+            List<Collider> all = new List<Collider>();
+            List<Rigidbody> bodies = new List<Rigidbody>();
+            foreach (GameObject go in Engine.liveObjects())
+            {
+                if (!go.activeInHierarchy) continue;
+                foreach (Component c in go.components)
+                {
+                    if (c is Collider col && col.enabled) all.Add(col);
+                    if (c is Rigidbody rb && !rb.isKinematic) bodies.Add(rb);
+                }
+            }
+            List<Bounds> statics = new List<Bounds>();
+            foreach (Collider c in all)
+                if (!c.isTrigger && isStatic(c)) statics.Add(c.bounds);
+
+            foreach (Rigidbody rb in bodies)
+            {
+                Transform t = rb.transform;
+                List<Collider> own = new List<Collider>();
+                collect(t, rb, own);
+                if (rb.useGravity) rb.velocity = rb.velocity + gravity * dt;
+                rb.velocity = rb.velocity * (1f / (1f + rb.drag * dt));
+                rb.angularVelocity = rb.angularVelocity * (1f / (1f + rb.angularDrag * dt));
+                Vector3 fwd = t.forward;
+                foreach (Collider c in own)
+                {
+                    if (!(c is WheelCollider w) || !w.isGrounded) continue;
+                    float r = Math.Max(w.radius, 0.01f);
+                    rb.velocity = rb.velocity + fwd * (w.motorTorque / (r * rb.mass) * dt);
+                    Vector3 flat = new Vector3(rb.velocity.x, 0, rb.velocity.z);
+                    float hold = w.brakeTorque / (r * rb.mass) * dt;
+                    if (hold > 0)
+                    {
+                        float m = flat.magnitude;
+                        Vector3 kept = m > hold ? flat * ((m - hold) / m) : Vector3.zero;
+                        rb.velocity = new Vector3(kept.x, rb.velocity.y, kept.z);
+                    }
+                }
+                t.position = t.position + rb.velocity * dt;
+                float angle = rb.angularVelocity.magnitude * dt * Mathf.Rad2Deg;
+                if (angle > 0) t.rotation = Quaternion.AngleAxis(angle, rb.angularVelocity) * t.rotation;
+
+                // Resting on the ground: the lowest collider sits on its top, level, and stops falling.
+                if (lift(own, statics) > 0)
+                {
+                    t.rotation = Quaternion.Euler(0, t.eulerAngles.y, 0);
+                    rb.angularVelocity = new Vector3(0, rb.angularVelocity.y, 0);
+                    t.position = t.position + Vector3.up * Math.Max(0, lift(own, statics));
+                    if (rb.velocity.y < 0) rb.velocity = new Vector3(rb.velocity.x, 0, rb.velocity.z);
+                }
+                foreach (Collider c in own)
+                {
+                    if (!(c is WheelCollider w)) continue;
+                    Bounds b = w.bounds;
+                    float? g = ground(statics, b.center.x, b.center.z);
+                    w.isGrounded = g != null && b.min.y <= g.Value + 0.05f;
+                }
+            }
+            triggers(all);
+        }
+
+        static float lift(List<Collider> own, List<Bounds> statics)
+        {
+            float most = float.MinValue;
+            foreach (Collider c in own)
+            {
+                Bounds b = c.bounds;
+                float? g = ground(statics, b.center.x, b.center.z);
+                if (g != null) most = Math.Max(most, g.Value - b.min.y);
+            }
+            return most;
+        }
+
+        // OnTriggerEnter(other) goes to a trigger's object when its bounds begin to overlap another's.
+        static void triggers(List<Collider> all)
+        {
+            HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
+            foreach (Collider trig in all)
+            {
+                if (!trig.isTrigger || !Engine.hasMessage(trig.gameObject, "OnTriggerEnter")) continue;
+                Bounds tb = trig.bounds;
+                foreach (Collider other in all)
+                {
+                    if (other.gameObject == trig.gameObject || !tb.Intersects(other.bounds)) continue;
+                    now.Add((trig, other));
+                    if (!touching.Contains((trig, other))) Engine.sendTo(trig.gameObject, "OnTriggerEnter", other);
+                }
+            }
+            touching = now;
+        }
+    }
+
+    public class Mesh : Object
+    {
+        Vector3[] points = new Vector3[0];
+        public Bounds bounds;
+
+        public Mesh() { }
+        internal Mesh(Mesh other) { points = (Vector3[])other.points.Clone(); bounds = other.bounds; name = other.name; }
+
+        public Vector3[] vertices
+        {
+            get { return (Vector3[])points.Clone(); }
+            set { points = (Vector3[])value.Clone(); }
+        }
+
+        public void RecalculateBounds()
+        {
+            if (points.Length == 0) { bounds = new Bounds(); return; }
+            Vector3 lo = points[0], hi = points[0];
+            foreach (Vector3 p in points)
+            {
+                lo = new Vector3(Math.Min(lo.x, p.x), Math.Min(lo.y, p.y), Math.Min(lo.z, p.z));
+                hi = new Vector3(Math.Max(hi.x, p.x), Math.Max(hi.y, p.y), Math.Max(hi.z, p.z));
+            }
+            bounds = new Bounds(lo, hi);
+        }
+
+        // Nothing is lit or drawn here, so there are no normals to keep.
+        public void RecalculateNormals() { }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh sharedMesh;
+        bool ownCopy;
+
+        // The object's own copy of the mesh, made on first use.
+        public Mesh mesh
+        {
+            get
+            {
+                if (!ownCopy && sharedMesh != null) { sharedMesh = new Mesh(sharedMesh); ownCopy = true; }
+                return sharedMesh;
+            }
+        }
+
+        internal override void cloned() { ownCopy = false; }
+    }
+
+    public class TerrainData
+    {
+        public int heightmapResolution = 33;
+        public Vector3 size = new Vector3(255, 30, 255);
+        float[,] heights = new float[0, 0];
+
+        public void SetHeights(int xBase, int yBase, float[,] values)
+        {
+            if (heights.GetLength(0) != heightmapResolution) heights = new float[heightmapResolution, heightmapResolution];
+            for (int y = 0; y < values.GetLength(0); y++)
+                for (int x = 0; x < values.GetLength(1); x++)
+                    heights[yBase + y, xBase + x] = values[y, x];
+        }
+
+        public float GetHeight(int x, int y) { return heights.Length == 0 ? 0 : heights[y, x] * size.y; }
+
+        internal float maxHeight()
+        {
+            float m = 0;
+            foreach (float h in heights) m = Math.Max(m, h);
+            return m;
+        }
+    }
+
+    public class Terrain : Behaviour
+    {
+        public TerrainData terrainData = new TerrainData();
+    }
+
+    public class Material
+    {
+        public Vector2 mainTextureOffset;
+        public Material() { }
+        public Material(Material source) { mainTextureOffset = source.mainTextureOffset; }
+    }
+
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material sharedMaterial = new Material();
+        bool ownCopy;
+
+        // This renderer's own copy of the material, made on first use.
+        public Material material
+        {
+            get
+            {
+                if (!ownCopy) { sharedMaterial = new Material(sharedMaterial); ownCopy = true; }
+                return sharedMaterial;
+            }
+        }
+
+        internal override void cloned() { ownCopy = false; }
+    }
+
+    public class AudioSource : Behaviour
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+    }
+}
