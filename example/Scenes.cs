@@ -93,8 +93,8 @@ public partial class Host
     static GameObject makeCar(int number)
     {
         GameObject car = make(number == 0 ? "Car" : "Tank", tag: "MainCar");
-        car.transform.localPosition = new Vector3(0, 8, 0);
-        add<Rigidbody>(car, r => { r.mass = 1000; r.drag = 0.1f; r.angularDrag = 2f; });
+        car.transform.localPosition = new Vector3(0, 5, 0);
+        add<Rigidbody>(car, r => { r.mass = 1000; r.drag = 0.12f; r.angularDrag = 2f; });
         add<SphereCollider>(car);
         WheelCollider[] wheels = new WheelCollider[4];
         GameObject[] wheelObjects = new GameObject[4];
@@ -104,7 +104,7 @@ public partial class Host
             wheelObjects[i].transform.localPosition = new Vector3(i % 2 == 0 ? -0.8f : 0.8f, -0.3f, i < 2 ? 1.2f : -1.2f);
             wheels[i] = add<WheelCollider>(wheelObjects[i]);
         }
-        CarController controller = add<CarController>(car, c => c.m_WheelColliders = wheels);
+        CarController controller = add<CarController>(car, c => { c.m_WheelColliders = wheels; c.m_FullTorqueOverAllWheels = 6000; });
         add<EasySuspension>(car, s => { s.carNumber = number + 1; s.rotationalTorque = 10000; });
         add<CarUserControl>(car);
         add<FixedJoint>(car);
@@ -140,7 +140,7 @@ public partial class Host
         add<AudioManager>(gm, a => a.mixer = mixer);
         add<GameManager>(gm, g =>
         {
-            g.succesClick = click; g.carCard = carCards[0]; g.car = carCards[0].Car;
+            g.succesClick = click; g.carCard = carCards[0]; g.car = carCards[0].Car; g.sceneToLoad = 2;
             g.upgrades = new Upgrade[] { carCards[0].upgrade1, carCards[0].upgrade2, carCards[0].upgrade3, carCards[0].upgrade4 };
         });
 
@@ -200,7 +200,7 @@ public partial class Host
 
         showScene = () => " coinsText=" + read.text.text + " distanceText=\"" + read.distanceText.text.Replace("\n", " | ") + "\""
             + (popup.activeInHierarchy ? " popup=\"" + check.header.text + "\"" : "")
-            + " welcome=" + shown(welcomePanel) + " settings=" + shown(settingsPanel)
+            + " welcome=" + shown(welcomePanel) + " settings=" + shown(settingsPanel) + " volumes=" + audio().BGMVolume + "/" + audio().EfVolume
             + " cards=" + string.Join(",", Array.ConvertAll(carPanel.cards, c => c.card.purchased ? "1" : "0"))
             + "/" + string.Join(",", Array.ConvertAll(levelPanel.cards, c => c.card.purchased ? "1" : "0"));
     }
@@ -233,7 +233,7 @@ public partial class Host
     {
         buttons.Clear();
         GameObject car = UnityEngine.Object.Instantiate(carCards[0].Car);
-        car.transform.position = new Vector3(127, 30, 127);
+        car.transform.position = new Vector3(127, 18, 127);
         GenerateInfinite world = add<GenerateInfinite>(make("World"), g => g.player = car);
         GameObject[] tiles = new GameObject[9];
         for (int i = 0; i < 9; i++)

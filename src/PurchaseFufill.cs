@@ -17,6 +17,7 @@ public class PurchaseFufill : MonoBehaviour {
     public PanelManager levelManager;
     public void Awake() {
         manager = GameObject.FindGameObjectWithTag("AudioManager").GetComponent<GameManager>();
+        if (Purchaser.Instance == null) new Purchaser().Start();
     }
     // what to do after a purchase has been fulfilled
     public void Fulfill(Product product) {

@@ -166,12 +166,14 @@ public class Purchaser : IStoreListener{
     }
     // Triggered when the user has a successful purchase 
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args) {
+		Object.FindObjectOfType<PurchaseFufill>().Fulfill(args.purchasedProduct);
 		return PurchaseProcessingResult.Complete;
 	}
 
 	//  if a product fails to be purchased, or fails validation
 	public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason) {
 		Debug.Log(string.Format("OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
+		Object.FindObjectOfType<PurchaseFufill>().Failure(product, failureReason);
 	}
 	
 }

@@ -27,3 +27,29 @@ static class Play
         return output;
     }
 }
+
+// A level loaded by the test itself, as a driver behind the menu's checks would.
+static class Level
+{
+    public static Host load(int scene)
+    {
+        Host host = Play.start();
+        host.run("frames 10");
+        UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+        host.run("frames 2");
+        return host;
+    }
+
+    public static UnityEngine.GameObject car() { return UnityEngine.GameObject.FindGameObjectWithTag("MainCar"); }
+
+    // Holds the car still at a point, for the rules that follow where it is.
+    public static UnityEngine.Rigidbody hold(UnityEngine.Vector3 at, bool gravity = false)
+    {
+        UnityEngine.Rigidbody rb = car().GetComponent<UnityEngine.Rigidbody>();
+        rb.useGravity = gravity;
+        rb.velocity = UnityEngine.Vector3.zero;
+        rb.angularVelocity = UnityEngine.Vector3.zero;
+        car().transform.SetPositionAndRotation(at, UnityEngine.Quaternion.identity);
+        return rb;
+    }
+}

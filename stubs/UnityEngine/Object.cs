@@ -202,8 +202,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentT == null ? this : parentT.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int i) { return children[i]; }
 
         public Vector3 position
         {

@@ -54,6 +54,7 @@ namespace UnityStandardAssets.Vehicles.Car
             coins = GameObject.FindGameObjectWithTag("CoinScore").GetComponent<UpdateCoins>();
             distance = GameObject.FindGameObjectWithTag("Distance").GetComponent<Text>();
             tricks = GameObject.FindGameObjectWithTag("TrickBlock").GetComponent<TrickScriptHelper>();
+            foreach (Upgrade upgrade in GameManager.instance.upgrades) upgrade.issueUpgrade();
             try
             {
                 // The save is one comma-separated string per scene build index: part 0 holds the
@@ -125,7 +126,7 @@ namespace UnityStandardAssets.Vehicles.Car
             float h3 = CrossPlatformInputManager.GetAxis("Horizontal2");
             if (CrossPlatformInputManager.GetButton("Jump"))
             {
-                 m_Car.GetComponent<Rigidbody>().AddForce(new Vector3(0,10,0), ForceMode.VelocityChange);
+                 m_Car.GetComponent<Rigidbody>().AddForce(new Vector3(0,sus.jumpForce,0), ForceMode.VelocityChange);
             }
             // x pitches from v2, y yaws with steering, z rolls against Horizontal2.
             m_Car.GetComponent<Rigidbody>().AddRelativeTorque(new Vector3(v2, h2, -h3) * sus.rotationalTorque);
@@ -137,7 +138,11 @@ namespace UnityStandardAssets.Vehicles.Car
             m_Car.Move(h,v,v,0f);
             // Shown in metres: 330 units from the origin reads as 100 m.
             distanceFromCenter = Vector3.Distance(new Vector3(0, 0, 0), m_Car.transform.position)/3.3f;
-            if (distanceFromCenter > furthestDistance) furthestDistance = distanceFromCenter;
+            if (distanceFromCenter > furthestDistance)
+            {
+                StaticVariables.overall += distanceFromCenter - furthestDistance;
+                furthestDistance = distanceFromCenter;
+            }
             bool emitNew = false;
             if (distanceFromCenter>loadedDistance)
             {
