@@ -295,7 +295,8 @@ public partial class Host
                 + " gameOver=" + (car != null && car.GetComponent<CarUserControl>().gameOver)
                 + " coinScore=" + score.text + " trick=" + (label.gameObject.activeSelf ? label.text : "")
                 + " controls=" + shown(controlsPanel) + " gameOverMenu=" + shown(gameOver)
-                + (adButton != null && adButton.activeInHierarchy ? " ad=\"" + ad.adLabel.text + "\" coinsLabel=\"" + coinsLabel.text + "\"" : "");
+                + (gameOver.activeInHierarchy ? " coinsLabel=\"" + coinsLabel.text + "\"" : "")
+                + (adButton != null && adButton.activeInHierarchy ? " ad=\"" + ad.adLabel.text + "\"" : "");
         };
     }
 }
