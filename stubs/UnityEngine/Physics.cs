@@ -194,7 +194,14 @@ namespace UnityEngine
                 t.position = t.position + rb.velocity * dt;
                 float angle = rb.angularVelocity.magnitude * dt * Mathf.Rad2Deg;
                 if (angle > 0) t.rotation = Quaternion.AngleAxis(angle, rb.angularVelocity) * t.rotation;
-
+            }
+            // Triggers see the bodies where they moved to, before they come to rest.
+            triggers(all);
+            foreach (Rigidbody rb in bodies)
+            {
+                Transform t = rb.transform;
+                List<Collider> own = new List<Collider>();
+                collect(t, rb, own);
                 // Resting on the ground: the lowest collider sits on its top, level, and stops falling.
                 if (lift(own, statics) > 0)
                 {
@@ -211,7 +218,6 @@ namespace UnityEngine
                     w.isGrounded = g != null && b.min.y <= g.Value + 0.05f;
                 }
             }
-            triggers(all);
         }
 
         static float lift(List<Collider> own, List<Bounds> statics)
