@@ -23,6 +23,7 @@ public partial class Host
 
     public void start()
     {
+        CultureInfo.DefaultThreadCurrentCulture = CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Engine.reset();
         GameManager.instance = null;
         StaticVariables.coins = 0;

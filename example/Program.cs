@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 
 // Plays the engine's host: starts the game, then reads the player's actions from standard input,
 // one a line, until quit or the end of input.
@@ -7,7 +6,6 @@ public static class Program
 {
     public static void Main()
     {
-        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Host host = new Host();
         host.start();
         string line;
