@@ -87,7 +87,7 @@ public partial class Host
     {
         GameObject go = new GameObject(name, rect);
         if (tag != null) go.tag = tag;
-        if (parent != null) go.transform.parent = parent.transform;
+        if (parent != null) { go.transform.parent = parent.transform; go.transform.localPosition = Vector3.zero; }
         go.SetActive(active);
         return go;
     }

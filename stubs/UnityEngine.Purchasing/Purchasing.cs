@@ -19,7 +19,6 @@ namespace UnityEngine.Purchasing
     {
         public string id;
         public string storeSpecificId;
-        public ProductType type;
     }
 
     public class Product
@@ -85,7 +84,7 @@ namespace UnityEngine.Purchasing
 
         public ConfigurationBuilder AddProduct(string id, ProductType type, IDs storeIDs)
         {
-            definitions.Add(new ProductDefinition { id = id, storeSpecificId = id, type = type });
+            definitions.Add(new ProductDefinition { id = id, storeSpecificId = id });
             return this;
         }
     }

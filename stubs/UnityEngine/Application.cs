@@ -7,7 +7,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer, OSXPlayer }
+    public enum RuntimePlatform { LinuxPlayer, IPhonePlayer, OSXPlayer }
 
     public static class Application
     {
@@ -40,7 +40,7 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message); }
     }
 
-    public enum KeyCode { None, A, D, S, W }
+    public enum KeyCode { A, D, S, W }
 
     public static class Input
     {
