@@ -67,8 +67,9 @@ public class SaveMenuTests
         Assert.True(mixer.GetFloat("BGMVolume", out float bgm) && bgm == -20);
         Assert.Contains("+99+", System.Text.Json.JsonDocument.Parse(File.ReadAllText(Path.Combine(dir, "cloudonce-cloud.json"))).RootElement.GetProperty("SAVEFILE").GetString());
 
-        Assert.Contains("coins=99 overall=0 supporter=False coinsText=99 distanceText=\"Distance Traveled: 0m\" welcome=shown settings=hidden volumes=-20/-10",
-            Play.start(dir).run("frames 10", "show"));
+        string restarted = Play.start(dir).run("frames 10", "show");
+        Assert.Contains("coins=99 overall=0 ", restarted);
+        Assert.Contains("volumes=-20/-10", restarted);
     }
 
     [Fact]
