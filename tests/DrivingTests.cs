@@ -104,19 +104,21 @@ public class DrivingTests
     }
 
     [Fact]
-    public void ThrottleDrivesTheCarAndEmptyFuelEndsTheRun()
+    public void ThrottleDrivesTheCarAcrossTheTileBordersUntilTheFuelEndsTheRun()
     {
         Host host = Level.load(2);
-        float startZ = Level.car().transform.position.z;
-        host.run("axis Vertical 1", "frames 90");
+        host.run("axis Vertical 1");
         CarUserControl control = Level.car().GetComponent<CarUserControl>();
-        Assert.True(Level.car().transform.position.z > startZ + 20);
-        Assert.Equal(control.furthestDistance, StaticVariables.overall, 2);
-        Assert.Contains("fuel=0.9", host.show());
-
-        GameObject.FindGameObjectWithTag("FuelSlider").GetComponent<UnityEngine.UI.Slider>().value = 0.0005f;
-        host.run("frames 4");
+        UnityEngine.UI.Slider fuel = GameObject.FindGameObjectWithTag("FuelSlider").GetComponent<UnityEngine.UI.Slider>();
+        while (fuel.value > 0)
+        {
+            Assert.False(control.gameOver);
+            host.run("frames 1");
+        }
+        host.run("frames 1");
         Assert.True(control.gameOver);
+        Assert.True(Level.car().transform.position.z > 1500);
+        Assert.Equal(control.furthestDistance, StaticVariables.overall, 1);
         Assert.All(Level.car().GetComponent<CarController>().m_WheelColliders, w => Assert.Equal(0, w.motorTorque));
     }
 

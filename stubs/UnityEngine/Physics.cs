@@ -1,7 +1,10 @@
 // Stand-in for UnityEngine's physics and scene parts: colliders, Rigidbody, FixedJoint, Physics,
-// Mesh and MeshFilter, Terrain, Renderer and Material, AudioSource. The physics is plain, with no
-// mesh collision: the ground under a point is the top of the world bounds of the highest static
-// collider there.
+// Mesh and MeshFilter, Terrain, Renderer and Material, AudioSource. The physics is plain: the ground
+// under a point is the highest static collider there. For a MeshCollider that is its mesh's surface,
+// interpolated from the grid vertices around the point in the collider's own space; for a
+// TerrainCollider the heightmap, interpolated; for any other collider, or a mesh with no vertices,
+// the top of its world bounds. A trigger meets a mesh or terrain when its bounds' bottom is below
+// that surface under its centre, and any other collider when their bounds overlap.
 using System;
 using System.Collections.Generic;
 
@@ -14,6 +17,24 @@ namespace UnityEngine
         public bool enabled = true;
         public bool isTrigger;
         public abstract Bounds bounds { get; }
+
+        // The ground under (x, z): the top of the bounds, or null outside them.
+        internal virtual float? surface(float x, float z)
+        {
+            Bounds b = bounds;
+            return x >= b.min.x && x <= b.max.x && z >= b.min.z && z <= b.max.z ? b.max.y : (float?)null;
+        }
+
+        // Whether a trigger's bounds meet this collider.
+        internal virtual bool meets(Bounds b) { return b.Intersects(bounds); }
+
+        internal static float mix(float a, float b, float t) { return a + (b - a) * t; }
+
+        internal bool under(Bounds b)
+        {
+            float? s = surface(b.center.x, b.center.z);
+            return s != null && b.min.y < s.Value;
+        }
 
         internal static Bounds boundsOf(Transform t, Vector3 min, Vector3 max)
         {
@@ -60,15 +81,44 @@ namespace UnityEngine
         {
             get
             {
-                Mesh m = sharedMesh ?? GetComponent<MeshFilter>()?.sharedMesh;
+                Mesh m = shape();
                 if (m == null) return new Bounds(transform.position, transform.position);
                 Bounds b = m.bounds;
                 return boundsOf(transform, b.min, b.max);
             }
         }
+
+        Mesh shape() { return sharedMesh ?? GetComponent<MeshFilter>()?.sharedMesh; }
+
+        // Between the four grid vertices around the point, in the collider's own space.
+        internal override float? surface(float x, float z)
+        {
+            float? top = base.surface(x, z);
+            Vector3[] v = shape() == null ? new Vector3[0] : shape().vertices;
+            if (top == null || v.Length == 0) return top;
+            Vector3 p = transform.InverseTransformPoint(new Vector3(x, transform.position.y, z));
+            float x0 = float.MinValue, x1 = float.MaxValue, z0 = float.MinValue, z1 = float.MaxValue;
+            foreach (Vector3 q in v)
+            {
+                if (q.x <= p.x) x0 = Math.Max(x0, q.x);
+                if (q.x >= p.x) x1 = Math.Min(x1, q.x);
+                if (q.z <= p.z) z0 = Math.Max(z0, q.z);
+                if (q.z >= p.z) z1 = Math.Min(z1, q.z);
+            }
+            float?[] h = new float?[4];
+            foreach (Vector3 q in v)
+                for (int k = 0; k < 4; k++)
+                    if (q.x == ((k & 1) == 0 ? x0 : x1) && q.z == ((k & 2) == 0 ? z0 : z1)) h[k] = q.y;
+            if (Array.IndexOf(h, null) >= 0) return null;
+            float tx = x1 > x0 ? (p.x - x0) / (x1 - x0) : 0, tz = z1 > z0 ? (p.z - z0) / (z1 - z0) : 0;
+            float y = mix(mix(h[0].Value, h[1].Value, tx), mix(h[2].Value, h[3].Value, tx), tz);
+            return transform.TransformPoint(new Vector3(p.x, y, p.z)).y;
+        }
+
+        internal override bool meets(Bounds b) { return shape() == null || shape().vertices.Length == 0 ? base.meets(b) : under(b); }
     }
 
-    // The collider of a Terrain: the bounds of its heightmap.
+    // The collider of a Terrain: the bounds of its heightmap, and its surface between the heights.
     public class TerrainCollider : Collider
     {
         public override Bounds bounds
@@ -80,6 +130,19 @@ namespace UnityEngine
                 return new Bounds(p, p + new Vector3(d.size.x, d.maxHeight() * d.size.y, d.size.z));
             }
         }
+
+        internal override float? surface(float x, float z)
+        {
+            TerrainData d = GetComponent<Terrain>().terrainData;
+            int last = d.heightmapResolution - 1;
+            float u = (x - transform.position.x) / d.size.x * last, w = (z - transform.position.z) / d.size.z * last;
+            if (u < 0 || w < 0 || u > last || w > last) return null;
+            int i = Math.Min((int)u, last - 1), j = Math.Min((int)w, last - 1);
+            float low = mix(d.GetHeight(i, j), d.GetHeight(i + 1, j), u - i), high = mix(d.GetHeight(i, j + 1), d.GetHeight(i + 1, j + 1), u - i);
+            return transform.position.y + mix(low, high, w - j);
+        }
+
+        internal override bool meets(Bounds b) { return under(b); }
     }
 
     public class Rigidbody : Component
@@ -141,13 +204,15 @@ namespace UnityEngine
                 if (child.gameObject.activeSelf && (child.GetComponent<Rigidbody>() == null)) collect(child, owner, into);
         }
 
-        // The top of the highest static collider whose bounds hold the point, or null.
-        static float? ground(List<Bounds> statics, float x, float z)
+        // The highest surface of the static colliders under the point, or null.
+        static float? ground(List<Collider> statics, float x, float z)
         {
             float? top = null;
-            foreach (Bounds b in statics)
-                if (x >= b.min.x && x <= b.max.x && z >= b.min.z && z <= b.max.z && (top == null || b.max.y > top))
-                    top = b.max.y;
+            foreach (Collider c in statics)
+            {
+                float? s = c.surface(x, z);
+                if (s != null && (top == null || s > top)) top = s;
+            }
             return top;
         }
 
@@ -164,9 +229,9 @@ namespace UnityEngine
                     if (c is Rigidbody rb && !rb.isKinematic) bodies.Add(rb);
                 }
             }
-            List<Bounds> statics = new List<Bounds>();
+            List<Collider> statics = new List<Collider>();
             foreach (Collider c in all)
-                if (!c.isTrigger && isStatic(c)) statics.Add(c.bounds);
+                if (!c.isTrigger && isStatic(c)) statics.Add(c);
 
             foreach (Rigidbody rb in bodies)
             {
@@ -220,7 +285,7 @@ namespace UnityEngine
             }
         }
 
-        static float lift(List<Collider> own, List<Bounds> statics)
+        static float lift(List<Collider> own, List<Collider> statics)
         {
             float most = float.MinValue;
             foreach (Collider c in own)
@@ -232,7 +297,7 @@ namespace UnityEngine
             return most;
         }
 
-        // OnTriggerEnter(other) goes to a trigger's object when its bounds begin to overlap another's.
+        // OnTriggerEnter(other) goes to a trigger's object when it begins to meet another collider.
         static void triggers(List<Collider> all)
         {
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
@@ -242,7 +307,7 @@ namespace UnityEngine
                 Bounds tb = trig.bounds;
                 foreach (Collider other in all)
                 {
-                    if (other.gameObject == trig.gameObject || !tb.Intersects(other.bounds)) continue;
+                    if (other.gameObject == trig.gameObject || !other.meets(tb)) continue;
                     now.Add((trig, other));
                     if (!touching.Contains((trig, other))) Engine.sendTo(trig.gameObject, "OnTriggerEnter", other);
                 }
