@@ -74,7 +74,8 @@ public partial class Host
         GameObject plane = make("Plane", tag: "Terrain");
         plane.transform.localScale = new Vector3(3, 1, 3);
         add<MeshFilter>(plane, f => f.sharedMesh = planeMesh);
-        add<T>(plane);
+        // The gates of coins and of pyramids and pillars open just above the least gate noise.
+        add<T>(plane, p => { p.coinFlux = 2.6f; p.largeFlux = 2.6f; });
         return plane;
     }
 

@@ -13,6 +13,7 @@ public class DrivingTests
     [Fact]
     public void EachEdgeOfTheCentreTileMovesTheFarRowAcrossOneMoveAFrame()
     {
+        int recycled = 0;
         var cases = new (Vector3 car, Func<GameObject[,], int, GameObject> far, Func<GameObject[,], int, GameObject> moved, Vector3 to)[]
         {
             (new Vector3(-50, 50, 0), (t, i) => t[i, 4], (t, i) => t[i, 0], new Vector3(-90, 0, float.NaN)),
@@ -46,20 +47,32 @@ public class DrivingTests
                 Assert.False(handedBack.activeSelf);
                 if (handedBack.tag == "Coins") Assert.False(handedBack.GetComponent<Coins>().beingUsed);
             }
+            // The pool was dry, so the row's coins come back from it: its own old ones.
+            Assert.All(now.Where(o => o.tag == "Coins"), coin => Assert.Contains(coin, placed));
+            recycled += now.Count(o => o.tag == "Coins");
         }
+        Assert.True(recycled > 0);
+
+        // A plane that resets hands its coins back: inactive, no longer used, and the pool's again.
+        PlaneScript holder = generator().tiles.Cast<GameObject>().Select(t => t.GetComponent<PlaneScript>()).First(p => p.objects.Any(o => o.tag == "Coins"));
+        List<GameObject> held = holder.objects.Where(o => o.tag == "Coins").ToList();
+        holder.resetPlane();
+        Assert.All(held, coin => Assert.False(coin.activeSelf || coin.GetComponent<Coins>().beingUsed));
+        Assert.Contains(generator().GetComponent<CoinPool>().getObject(), held);
     }
 
     [Fact]
     public void EachKindOfPlaneShapesItsTileAndPlacesFromThePoolsByHeight()
     {
-        int placed = 0;
+        HashSet<string> kinds = new HashSet<string>();
         for (int scene = 2; scene <= 5; scene++)
         {
             Level.load(scene);
+            Assert.Contains(generator().tiles.Cast<GameObject>(), t => t.GetComponent<PlaneScript>().objects.Any(o => o.tag == "Coins"));
             foreach (GameObject tile in generator().tiles)
             {
                 PlaneScript plane = tile.GetComponent<PlaneScript>();
-                placed += plane.objects.Count;
+                kinds.UnionWith(plane.objects.Select(o => o.name.Replace("Moon", "").Replace("(Clone)", "")));
                 if (scene == 2)
                 {
                     foreach (GameObject o in plane.objects)
@@ -81,7 +94,8 @@ public class DrivingTests
                     Assert.All(tile.GetComponent<MeshFilter>().mesh.vertices, v => Assert.True(v.y <= 3.5f));
             }
         }
-        Assert.True(placed > 0);
+        // A pyramid wants the noise under 0.04, which this noise never gives at the gate's vertices.
+        Assert.Superset(new HashSet<string> { "Coin", "Cactus", "Pillar" }, kinds);
         GenerateInfinte2 g = generator();
         Assert.Equal(new[] { 500, 1000, 1500 }, new[] { g.requestCoinsPerLevel(), g.requestCoinsPerLevel(), g.requestCoinsPerLevel() });
     }
