@@ -218,7 +218,7 @@ public class GameManager : MonoBehaviour
         try
         {
             //compare overalls
-            if(float.Parse(cmparLocal[6]) > float.Parse(cmparCloud[6]))
+            if(!cloudHasBeenUsed || float.Parse(cmparLocal[6]) > float.Parse(cmparCloud[6]))
             {
                 PlayerPrefs.SetString(SAVE_NAME,localData);
                 // Mirrors the winning local save into the cloud variable so the next cloud save
@@ -314,8 +314,8 @@ public class GameManager : MonoBehaviour
     {
         // Clears the flag first so saveData works again once the cloud result has been merged.
         cyclingData = false;
-        // currentSave is the cloud value captured in loadData before Storage.Load, so this
-        // compares that snapshot with the freshly loaded one.
+        // currentSave is the local save captured in loadData before Storage.Load, so this
+        // compares the freshly loaded cloud value with it.
         stringToGameData(CloudVariables.SAVEFILE, currentSave,true);
         string SAVEFILE = CloudVariables.SAVEFILE;
         // SAVEFILE is used before its null check, so a null value throws at the first Equals.
@@ -337,8 +337,8 @@ public class GameManager : MonoBehaviour
     //We now allow the data to cycle through.
     public void loadData()
     {
-        // Snapshot taken before Load, so cycleNewData can compare the old and new cloud values.
-        currentSave = string.Copy(CloudVariables.SAVEFILE);
+        // Local save taken before Load, so cycleNewData can compare the new cloud value with it.
+        currentSave = PlayerPrefs.GetString(SAVE_NAME);
 
         string localData = PlayerPrefs.GetString(SAVE_NAME);
         Cloud.CloudSaveEnabled = true;
@@ -348,7 +348,7 @@ public class GameManager : MonoBehaviour
         cyclingData = true;
 
         //Responsible for refreshing the panels when the information is loaded
-        stringToGameData(CloudVariables.SAVEFILE);
+        stringToGameData(CloudVariables.SAVEFILE, localData);
         levelPanel.updateCards();
         carPanel.updateCards();
         loadCycles++;
@@ -516,8 +516,8 @@ public class GameManager : MonoBehaviour
     }
     public void saveCarInfo(string carInfo)
     {
-        // The car key has no trailing comma, so "c1" also matches records starting "c10".
-        string levelKey = carInfo.Split(Char.Parse(","))[0];
+        // The trailing comma in the key keeps car "c1" from matching "c10,...".
+        string levelKey = carInfo.Split(Char.Parse(","))[0] + ",";
 
         string reqInfo = string.Empty;
         foreach(string s in StaticVariables.cars)
@@ -639,8 +639,8 @@ public class GameManager : MonoBehaviour
         if(go != null)
         {
             Text text = go.GetComponent<Text>();
-            // This shows the amount charged, not the remaining balance.
-            text.text = String.Format("{0:N0}",coins);
+            // Shows the remaining balance.
+            text.text = String.Format("{0:N0}",StaticVariables.coins);
             text.GraphicUpdateComplete();
         }
         return 1;

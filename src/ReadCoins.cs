@@ -34,10 +34,11 @@ public class ReadCoins : MonoBehaviour
         }
         text.text = string.Format("{0:N0}", StaticVariables.coins);
         distanceText.text = string.Format("Distance Traveled: {0:N0}m", StaticVariables.overall);
-        // Only in the first five seconds after launch: if the stored date has passed, counting
-        // restarts from today at the current distance.
-        if(Time.realtimeSinceStartup <= 5)
+        // Only on the component's first frame: if the stored date has passed, counting restarts
+        // from today at the current distance.
+        if(!initiated)
         {
+            initiated = true;
             if (PlayerPrefs.HasKey(DOR_SAVE))
             {
                 // DateTime.Parse reads the string back with the current culture, matching how
@@ -124,8 +125,9 @@ public class ReadCoins : MonoBehaviour
                     if (extraDistance >= 1000)
                     {
                         distanceText.text += "\nDaily reward earned!";
-                        // Moving the baseline up keeps extraDistance below 1,000 on later frames.
-                        PlayerPrefs.SetInt(MTB_SAVE, Mathf.RoundToInt(StaticVariables.overall));
+                        // Lets the check above run again, so it pays the bonus once the check menu
+                        // is closed.
+                        infoIssued = false;
                     }
                     else
                     {
@@ -150,7 +152,11 @@ public class ReadCoins : MonoBehaviour
         checkMenu.setHeader("Thank you!");
         checkMenu.setDescription("Congrats on passing 1KM! In reward here's 50,000 coins ☺\n\nWould you like to leave a review after making it this far?");
         checkMenu.setObjectActive(true);
+#if UNITY_IOS || UNITY_IPHONE
+        StartCoroutine(iosResponse());
+#else
         StartCoroutine(androidResponse());
+#endif
         rewardSound.Play();
     }
     IEnumerator dailyRewardResponse()

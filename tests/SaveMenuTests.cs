@@ -6,12 +6,12 @@ using Xunit;
 
 public class SaveMenuTests
 {
-    static string save(int coins, float overall)
+    internal static string save(int coins, float overall)
     {
         return "2026/01/01-00:00:00+c0,True,0.0,0.0,0.0,0.0,*+2,True,*+" + coins + "+False+0*+" + overall;
     }
 
-    static void putInCloud(string dir, string saveString)
+    internal static void putInCloud(string dir, string saveString)
     {
         File.WriteAllText(Path.Combine(dir, "cloudonce-cloud.json"), "{\"SAVEFILE\":\"" + saveString + "\",\"review\":\"False\"}");
     }
@@ -134,6 +134,19 @@ public class SaveMenuTests
         StaticVariables.overall = 7000;
         Assert.Contains("Daily reward earned!", host.run("click menu", "frames 2", "show"));
         Assert.Equal(coins + 30000, StaticVariables.coins);
+
+        // A kilometre passed while the menu is up pays too, once its popup is closed.
+        PlayerPrefs.SetString(ReadCoins.DOR_SAVE, DateTime.Today.ToShortDateString());
+        host.run("click yes", "frames 1");
+        StaticVariables.overall = 8000;
+        Assert.Contains("popup=\"Daily Reward!\"", host.run("frames 2", "show"));
+        Assert.Equal(coins + 60000, StaticVariables.coins);
+
+        // A date gone by is set to today by a menu opened long after the start.
+        PlayerPrefs.SetString(ReadCoins.DOR_SAVE, DateTime.Today.AddDays(-1).ToShortDateString());
+        host.run("click yes", "frames 200", "click play", "frames 2", "click menu", "frames 2");
+        Assert.Equal(DateTime.Today.ToShortDateString(), PlayerPrefs.GetString(ReadCoins.DOR_SAVE));
+        Assert.Contains("Until daily reward: 1,000m", host.show());
     }
 
     [Fact]

@@ -25,5 +25,14 @@ public class StartTests
         string shown = Play.start(dir).run("frames 10", "show");
         Assert.Contains("coins=1234 overall=56", shown);
         Assert.Contains("welcome=hidden", shown);
+
+        // The device's save stands, from the first load on, when the cloud's is gone or behind it.
+        File.Delete(Path.Combine(dir, "cloudonce-device.json"));
+        File.Delete(Path.Combine(dir, "cloudonce-cloud.json"));
+        Host again = Play.start(dir);
+        Assert.Contains("coins=1234 overall=56", again.run("frames 1", "show"));
+        Assert.Contains("coins=1234 overall=56", again.run("frames 10", "show"));
+        SaveMenuTests.putInCloud(dir, SaveMenuTests.save(5, 10));
+        Assert.Contains("coins=1234 overall=56", Play.start(dir).run("frames 10", "show"));
     }
 }
