@@ -69,7 +69,7 @@ public class GenerateInfinite : MonoBehaviour {
     void Update () {
         // Only one shift can happen per frame. tiles[1,1].position is its corner, so the window is
         // [x, x+width).
-        if(player.transform.position.x <= tiles[1,1].transform.position.x){
+        if(player.transform.position.x < tiles[1,1].transform.position.x){
             GameObject[] temp = new GameObject[3];
             temp[0] = tiles[0,2]; temp[1] = tiles[1,2]; temp[2] = tiles[2,2];
             foreach(GameObject go in temp)
@@ -102,7 +102,7 @@ public class GenerateInfinite : MonoBehaviour {
             tiles[0,1] = tiles[0,2]; tiles[1,1] = tiles[1,2]; tiles[2,1] = tiles[2,2];
             tiles[0,2] = temp[0]; tiles[1,2] = temp[1]; tiles[2,2] = temp[2];
         }
-        else if(player.transform.position.z <= tiles[1,1].transform.position.z){
+        else if(player.transform.position.z < tiles[1,1].transform.position.z){
             GameObject[] temp = new GameObject[3];
             temp[0] = tiles[0,0]; temp[1] = tiles[0,1]; temp[2] = tiles[0,2];
             foreach(GameObject go in temp)

@@ -110,6 +110,11 @@ public class DrivingTests
         int last = centre.heightmapResolution - 1;
         for (int y = 0; y <= last; y++) Assert.Equal(centre.GetHeight(last, y), right.GetHeight(0, y), 3);
 
+        // The centre tile's corner is inside it: a car standing there moves nothing.
+        Level.hold(new Vector3(0, 50, 0));
+        host.run("frames 1");
+        Assert.Equal(Vector3.zero, world.tiles[1, 1].transform.position);
+
         GameObject leftColumn = world.tiles[1, 0];
         Level.hold(new Vector3(300, 50, 100));
         host.run("frames 1");
@@ -149,6 +154,10 @@ public class DrivingTests
         host.run("frames 1");
         Assert.Equal(coins + 5000, StaticVariables.coins);
         Assert.Contains("/ 400m", host.show());
+        Assert.StartsWith("2,200.", PlayerPrefs.GetString("level2"));
+        // Back towards the start, the best distance stays.
+        Level.hold(new Vector3(0, 10, 400));
+        host.run("frames 1");
         Assert.StartsWith("2,200.", PlayerPrefs.GetString("level2"));
     }
 

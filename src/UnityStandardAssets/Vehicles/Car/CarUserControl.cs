@@ -166,6 +166,7 @@ namespace UnityStandardAssets.Vehicles.Car
                     loadParts = modifyParts;
                     emitNew = true;
                 }
+                loadedDistance = distanceFromCenter;
             }
             if (distanceFromCenter>=levelDistance)
             {
