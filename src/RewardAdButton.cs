@@ -64,6 +64,21 @@ public class RewardAdButton : MonoBehaviour
         //Load the ad for use
         this.loadAd();
     }
+    // The ad is a singleton that outlives this scene, so its handlers are removed with the button.
+    private void OnDestroy()
+    {
+        if (this.rewardBasedVideo == null)
+        {
+            return;
+        }
+        this.rewardBasedVideo.OnAdLoaded -= this.HandleOnAdLoaded;
+        this.rewardBasedVideo.OnAdFailedToLoad -= this.HandleOnAdFailedToLoad;
+        this.rewardBasedVideo.OnAdOpening -= this.HandleOnAdOpening;
+        this.rewardBasedVideo.OnAdStarted -= this.HandleOnAdStarted;
+        this.rewardBasedVideo.OnAdRewarded -= this.HandleOnAdRewarded;
+        this.rewardBasedVideo.OnAdClosed -= this.HandleOnAdClosed;
+        this.rewardBasedVideo.OnAdLeavingApplication -= this.HandleOnAdLeavingApplication;
+    }
     private void LateUpdate()
     {
         if (rewardBasedVideo.IsLoaded())

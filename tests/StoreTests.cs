@@ -14,7 +14,8 @@ public class StoreTests
     public void TheRewardAdAddsAFifthOfTheRunsCoinsWhileTimeAndSoundStandStill()
     {
         Host host = Play.start();
-        host.run("frames 10", "click settings", "click bgm -20", "click play", "frames 2", "click gameover", "frames 3");
+        // A retry first: the button of the level left behind hears no more of the ad.
+        host.run("frames 10", "click settings", "click bgm -20", "click play", "frames 2", "click gameover", "frames 3", "click retry", "frames 2", "click gameover", "frames 3");
         Assert.Contains("ad=\"Get A Bonus 20%\"", host.show());
         Object.FindObjectOfType<UpdateCoins>().addCoins(1000, false);
         int coins = StaticVariables.coins;
