@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[CreateAssetMenu(fileName = "Cards/CarCard")]
+[CreateAssetMenu(menuName = "Cards/CarCard")]
 public class CarCard : Card
 {
     /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[CreateAssetMenu(fileName = "Cards/LevelCard")]
+[CreateAssetMenu(menuName = "Cards/LevelCard")]
 public class LevelCard : Card
 {
     /// <summary>

@@ -43,13 +43,13 @@ public class loadSceneScript : MonoBehaviour
         CarCard loader = (CarCard)GetComponent<DisplayCard>().card;
 		manager.loadCar(loader);
 		bool setAlready = false;
-		// Car entries begin with "c" plus the car number; that prefix is the match, so "c1" also
-		// matches "c12".
+		// Car entries begin with "c" plus the car number and a comma; that prefix is the match, so
+		// "c1" does not match "c12".
 		foreach (string str in StaticVariables.cars)
 		{
 			if (!str.Equals(string.Empty))
 			{
-				if (str.StartsWith("c" + loader.number))//exists
+				if (str.StartsWith("c" + loader.number + ","))//exists
 				{
 					setAlready = true;
 					return;

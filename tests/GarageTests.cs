@@ -85,6 +85,11 @@ public class GarageTests
         host.run("click saverun");
         Assert.Contains("c0,True,0.0,1.2,0.0,0.0,", StaticVariables.cars);
         Assert.Contains("2,True,120,", StaticVariables.levels);
+        // Car 1's record leaves car 10's alone.
+        StaticVariables.cars.Add("c10,True,3.3,0.0,0.0,0.0,");
+        GameManager.instance.saveCarInfo("c1,False,1.1,0.0,0.0,0.0,");
+        Assert.Contains("c10,True,3.3,0.0,0.0,0.0,", StaticVariables.cars);
+        Assert.Contains("c1,False,1.1,0.0,0.0,0.0,", StaticVariables.cars);
 
         host.run("click retry", "frames 2");
         Level.car().GetComponent<CarUserControl>().furthestDistance = 80;
