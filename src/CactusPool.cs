@@ -14,7 +14,7 @@ public class CactusPool : MonoBehaviour {
         prefabs = new GameObject[numberOfObjects];
         for (int i = 0; i < numberOfObjects; i++)
         {
-            prefabs[i] = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            prefabs[i] = Instantiate(prefab, Vector3.zero, Quaternion.identity);
             prefabs[i].SetActive(false);
         }
     }

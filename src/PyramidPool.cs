@@ -14,9 +14,9 @@ public class PyramidPool : MonoBehaviour {
         prefabs2 = new GameObject[numberOfObjects];
         for (int i = 0; i < numberOfObjects; i++)
         {
-            prefabs[i] = (GameObject)Instantiate(prefab, Vector3.zero, Quaternion.identity);
+            prefabs[i] = Instantiate(prefab, Vector3.zero, Quaternion.identity);
             prefabs[i].SetActive(false);
-            prefabs2[i] = (GameObject)Instantiate(prefab2, Vector3.zero, Quaternion.identity);
+            prefabs2[i] = Instantiate(prefab2, Vector3.zero, Quaternion.identity);
             prefabs2[i].SetActive(false);
         }
     }
