@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using CloudOnce;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -206,9 +205,8 @@ public class GameManager : MonoBehaviour
     //Converts string to game data
     public void stringToGameData(string cloudData, string localData, bool cycled = false)
     {
-        // ci is never used below; float.Parse uses the current culture, so a comma decimal culture
-        // can read "0.0" differently.
-        CultureInfo ci = CultureInfo.InvariantCulture;
+        // float.Parse uses the current culture, so a comma decimal culture can read "0.0"
+        // differently.
         bool cloudHasBeenUsed = !(cloudData.Equals("0") || cloudData.Equals(string.Empty));
         // Indexes 3 and 6 come from the layout in GameDataToString; a short or empty string throws
         // here and is handled in the catch.
@@ -223,13 +221,13 @@ public class GameManager : MonoBehaviour
                 PlayerPrefs.SetString(SAVE_NAME,localData);
                 // Mirrors the winning local save into the cloud variable so the next cloud save
                 // carries it.
-                CloudVariables.SAVEFILE = string.Copy(localData);
+                CloudVariables.SAVEFILE = localData;
                 stringToGameData(localData);
             }
             else if(float.Parse(cmparLocal[3]) >= float.Parse(cmparCloud[3]))
             {
                 PlayerPrefs.SetString(SAVE_NAME,localData);
-                CloudVariables.SAVEFILE = string.Copy(localData);
+                CloudVariables.SAVEFILE = localData;
                 stringToGameData(localData);
             }
             else

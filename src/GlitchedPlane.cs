@@ -59,8 +59,6 @@ public class GlitchedPlane : PlaneScript
                     // placed.
                     if (coin != null)
                     {
-                        float coinScale = coin.transform.localScale.x;
-
                         // Random.Range with int arguments excludes the upper bound, so the offset
                         // is 0 to 4.
                         Vector3 pos = new Vector3(

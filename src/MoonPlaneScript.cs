@@ -45,8 +45,6 @@ public class MoonPlaneScript : PlaneScript
                     GameObject coin = generator.GetComponent<CoinPool>().getObject();
                     if (coin != null)
                     {
-                        float coinScale = coin.transform.localScale.x;
-
                         Vector3 pos = new Vector3(
                             x + Random.Range(0, 5),
                             vertices[i].y + 1.5f + coinLift,

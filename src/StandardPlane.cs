@@ -41,7 +41,6 @@ public class StandardPlane : PlaneScript
                     GameObject coin = generator.GetComponent<CoinPool>().getObject();
                     if (coin != null)
                     {
-                        float cScale = coin.transform.localScale.x;
                         Vector3 pos = new Vector3(xWorldPos + Random.Range(0, 5), points[v].y + 1.5f+coinLift, zWorldPos + Random.Range(0, 5));
                         coin.transform.position = pos;
                         coin.transform.localEulerAngles += (Quaternion.Euler(0, ((pos.x + pos.z) * 100), Mathf.Cos(pos.z) * 11)).eulerAngles;

@@ -24,24 +24,20 @@ public class saveCarScript : MonoBehaviour
     }
     public void saveCarInfo()
     {
-        string saveString = string.Empty;
-        string saveData = saveString;
+        string saveData = string.Empty;
         // Format: "c<number>,<purchased>," then "<upgradeLevel>.<upgradesAvailible>," per upgrade,
         // in list order; the reader must use the same order.
         saveData += "c" + manager.carCard.number + ",";
         saveData += manager.carCard.purchased + ",";
         foreach (Upgrade up in manager.upgrades)
         {
-            saveString = saveData;
-            saveData = saveString + up.upgradeLevel + "." + up.upgradesAvailible + ",";
+            saveData += up.upgradeLevel + "." + up.upgradesAvailible + ",";
         }
         manager.saveCarInfo(saveData);
     }
 
     public void saveLevelInfo()
     {
-        string saveString = string.Empty;
-        string saveData = saveString;
         LevelInfo level = manager.requestLevelInfo(manager.sceneToLoad);
 
         int carid = manager.carCard.number;
@@ -51,7 +47,6 @@ public class saveCarScript : MonoBehaviour
 
         level.updateDistance(carid, distance);
 
-        saveData = level.ToString();
-        manager.saveLevelInfo(saveData);
+        manager.saveLevelInfo(level.ToString());
     }
 }

@@ -74,7 +74,7 @@ namespace UnityStandardAssets.Vehicles.Car
                 // it, and loadedDistance stays 0.
                 float.TryParse(loadParts[sus.carNumber], out loadedDistance);
             }
-            catch (Exception ex) { }           
+            catch (Exception) { }           
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace UnityStandardAssets.Vehicles.Car
                     loadParts[sus.carNumber] = ""+distanceFromCenter;
                     emitNew = true;
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
                     // The new array copies the old parts. Slots between them stay null and are
                     // written as empty parts.
