@@ -210,8 +210,8 @@ public class GameManager : MonoBehaviour
         bool cloudHasBeenUsed = !(cloudData.Equals("0") || cloudData.Equals(string.Empty));
         // Indexes 3 and 6 come from the layout in GameDataToString; a short or empty string throws
         // here and is handled in the catch.
-        string[] cmparLocal = localData.Split(Char.Parse("+"));
-        string[] cmparCloud = cloudData.Split(Char.Parse("+"));
+        string[] cmparLocal = localData.Split('+');
+        string[] cmparCloud = cloudData.Split('+');
         //if a cloudPlayRating and a localized playRating are not the same
         try
         {
@@ -272,9 +272,9 @@ public class GameManager : MonoBehaviour
             // Empty or "0" data is replaced by the same default new-game save used elsewhere.
             localData = DateTime.Now.ToString("yyyy/MM/dd-HH:mm:ss") + "+c0,"+true+",0.0,0.0,0.0,0.0,"+"+2,"+true+",*3,"+false+",+"+0 + "+" + false + "+0+0";
         }
-        string[] dataArray = localData.Split(Char.Parse("+"));
-        string[] carArray = dataArray[1].Split(Char.Parse("*"));
-        string[] levelArray = dataArray[2].Split(Char.Parse("*"));
+        string[] dataArray = localData.Split('+');
+        string[] carArray = dataArray[1].Split('*');
+        string[] levelArray = dataArray[2].Split('*');
         List<string> carRet = new List<string>();
         foreach(string s in carArray)
         {
@@ -294,7 +294,7 @@ public class GameManager : MonoBehaviour
         StaticVariables.coins =int.Parse(dataArray[3]);
         StaticVariables.earlySupporter =bool.Parse(dataArray[4]);
         supporter= StaticVariables.earlySupporter;
-        string[] iapArray = localData.Split(Char.Parse("+"))[5].Split(Char.Parse("*"));
+        string[] iapArray = dataArray[5].Split('*');
         List<int> iapRet = new List<int>();
         foreach(string s in iapArray)
         {
@@ -435,7 +435,7 @@ public class GameManager : MonoBehaviour
             {
                 if(!s.Equals(string.Empty))
                 {
-                string[] strArray = s.Split(Char.Parse(","));
+                string[] strArray = s.Split(',');
                 if(strArray[0].Equals("c" + index)) {
                     return s;
                 }
@@ -459,7 +459,7 @@ public class GameManager : MonoBehaviour
             {
                 if(!s.Equals(string.Empty))
                 {
-                string[] strArray = s.Split(Char.Parse(","));
+                string[] strArray = s.Split(',');
                 if(int.Parse(strArray[0]).Equals(index))
                 return s;
                 }
@@ -484,12 +484,12 @@ public class GameManager : MonoBehaviour
     public void saveLevelInfo(string levelInfo)
     {
         // The trailing comma in the key keeps level "1" from matching "12,...".
-        string levelKey = levelInfo.Split(Char.Parse(","))[0] + ",";
+        string levelKey = levelInfo.Split(',')[0] + ",";
 
         string reqInfo = string.Empty;
         foreach(string s in StaticVariables.levels)
             reqInfo += s + "*";
-        string[] array = reqInfo.Split(Char.Parse("*"));
+        string[] array = reqInfo.Split('*');
 
         List<string> newArray = new List<string>();
 
@@ -515,14 +515,14 @@ public class GameManager : MonoBehaviour
     public void saveCarInfo(string carInfo)
     {
         // The trailing comma in the key keeps car "c1" from matching "c10,...".
-        string levelKey = carInfo.Split(Char.Parse(","))[0] + ",";
+        string levelKey = carInfo.Split(',')[0] + ",";
 
         string reqInfo = string.Empty;
         foreach(string s in StaticVariables.cars)
             reqInfo += s + "*";
         // Joining with '*' and splitting again leaves a trailing empty entry, which
         // GameDataToString skips.
-        string[] array = reqInfo.Split(Char.Parse("*"));
+        string[] array = reqInfo.Split('*');
 
         List<string> newArray = new List<string>();
 
