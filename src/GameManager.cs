@@ -493,18 +493,18 @@ public class GameManager : MonoBehaviour
 
         List<string> newArray = new List<string>();
 
-        bool locIsCon = false;
+        bool replaced = false;
         for(int i = 0; i < array.Length; i++)
         {
             if(array[i].StartsWith(levelKey))
             {
                 array[i] = levelInfo;
-                locIsCon = true;
+                replaced = true;
             }
             newArray.Add(array[i]);
         }
 
-        if(locIsCon)
+        if(replaced)
             StaticVariables.levels = newArray;
         else
             StaticVariables.levels.Add(levelInfo);
@@ -515,7 +515,7 @@ public class GameManager : MonoBehaviour
     public void saveCarInfo(string carInfo)
     {
         // The trailing comma in the key keeps car "c1" from matching "c10,...".
-        string levelKey = carInfo.Split(',')[0] + ",";
+        string carKey = carInfo.Split(',')[0] + ",";
 
         string reqInfo = string.Empty;
         foreach(string s in StaticVariables.cars)
@@ -526,18 +526,18 @@ public class GameManager : MonoBehaviour
 
         List<string> newArray = new List<string>();
 
-        bool locIsCon = false;
+        bool replaced = false;
         for(int i = 0; i < array.Length; i++)
         {
-            if(array[i].StartsWith(levelKey))
+            if(array[i].StartsWith(carKey))
             {
                 array[i] = carInfo;
-                locIsCon = true;
+                replaced = true;
             }
             newArray.Add(array[i]);
         }
 
-        if(locIsCon)
+        if(replaced)
             StaticVariables.cars = newArray;
         else
             StaticVariables.cars.Add(carInfo);

@@ -18,8 +18,8 @@ public class loadSceneScript : MonoBehaviour
     }
 
     public void setScene() {
-        LevelCard loader = (LevelCard)GetComponent<DisplayCard>().card;
-		manager.loadLevel(loader);
+        LevelCard card = (LevelCard)GetComponent<DisplayCard>().card;
+		manager.loadLevel(card);
 		bool setAlready = false;
 		// Entries begin with the scene index, so a level is added only when no entry for it exists
 		// yet.
@@ -29,7 +29,7 @@ public class loadSceneScript : MonoBehaviour
 			{
 				string[] levelInfo = str.Split(',');
        			int levelInd = int.Parse(levelInfo[0]);
-				if (levelInd == loader.sceneLoader)
+				if (levelInd == card.sceneLoader)
 				{
 					setAlready = true;
 					return;
@@ -37,11 +37,11 @@ public class loadSceneScript : MonoBehaviour
 			}
 		}
 		if (!setAlready)
-			StaticVariables.levels.Add(loader.sceneLoader + "," + loader.purchased + ",");
+			StaticVariables.levels.Add(card.sceneLoader + "," + card.purchased + ",");
     }
     public void setCar() {
-        CarCard loader = (CarCard)GetComponent<DisplayCard>().card;
-		manager.loadCar(loader);
+        CarCard card = (CarCard)GetComponent<DisplayCard>().card;
+		manager.loadCar(card);
 		bool setAlready = false;
 		// Car entries begin with "c" plus the car number and a comma; that prefix is the match, so
 		// "c1" does not match "c12".
@@ -49,7 +49,7 @@ public class loadSceneScript : MonoBehaviour
 		{
 			if (!str.Equals(string.Empty))
 			{
-				if (str.StartsWith("c" + loader.number + ","))//exists
+				if (str.StartsWith("c" + card.number + ","))//exists
 				{
 					setAlready = true;
 					return;
@@ -57,7 +57,7 @@ public class loadSceneScript : MonoBehaviour
 			}
 		}
 		if (!setAlready)
-			StaticVariables.cars.Add("c" + loader.number + "," + loader.purchased + ",0.0,0.0,0.0,0.0,");
+			StaticVariables.cars.Add("c" + card.number + "," + card.purchased + ",0.0,0.0,0.0,0.0,");
 	}
 
 	//loads the scene that the user has chosen after saving data

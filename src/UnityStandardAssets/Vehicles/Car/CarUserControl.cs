@@ -61,11 +61,11 @@ namespace UnityStandardAssets.Vehicles.Car
                 // level count, part carNumber holds that car's best distance.
                 string getLevel = PlayerPrefs.GetString("level"+ UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex);
                 loadParts = getLevel.Split(new char[] { ',' });
-                int l;
-                if(int.TryParse(loadParts[0],out l))
+                int levelCount;
+                if(int.TryParse(loadParts[0],out levelCount))
                 {
                     // Replays every level-up so levelDistance matches the saved level count.
-                    for (int i = 0; i < l; i++)
+                    for (int i = 0; i < levelCount; i++)
                     {
                         increaseLevel();
                     }
