@@ -137,7 +137,7 @@ namespace UnityStandardAssets.Vehicles.Car
             // The throttle axis is passed as both accel and footbrake, with no handbrake.
             m_Car.Move(h,v,v,0f);
             // Shown in metres: 330 units from the origin reads as 100 m.
-            distanceFromCenter = Vector3.Distance(new Vector3(0, 0, 0), m_Car.transform.position)/3.3f;
+            distanceFromCenter = Vector3.Distance(Vector3.zero, m_Car.transform.position)/3.3f;
             if (distanceFromCenter > furthestDistance)
             {
                 StaticVariables.overall += distanceFromCenter - furthestDistance;
