@@ -57,23 +57,23 @@ public class PlateauPlane : PlaneScript
             {
                 for (int j = 0; j < coinCluster; j++)
                 {
-                    GameObject tempObject = generator.GetComponent<CoinPool>().getObject();
-                    if (tempObject != null)
+                    GameObject coin = generator.GetComponent<CoinPool>().getObject();
+                    if (coin != null)
                     {
                         // Random.Range with int arguments returns 0 to 4, so coins land up to 4
                         // whole units off the vertex, raised by their size.
-                        float coinSize = tempObject.transform.localScale.x;
+                        float coinSize = coin.transform.localScale.x;
                         //create random position
-                        Vector3 tempPosition = new Vector3(scaledX + UnityEngine.Random.Range(0, 5), 
+                        Vector3 pos = new Vector3(scaledX + UnityEngine.Random.Range(0, 5), 
                                                         vertices[i].y + coinSize, 
                                                         scaledZ + UnityEngine.Random.Range(0, 5));
-                        tempObject.transform.position = tempPosition;
+                        coin.transform.position = pos;
                         // Adds to the current angles, so a reused coin turns further on each
                         // placement, unlike cacti and pyramids whose rotation is set.
-                        tempObject.transform.localEulerAngles += Quaternion.Euler(0, (tempPosition.x + tempPosition.z) * 100,
-                            Mathf.Cos(tempPosition.z) * 11).eulerAngles;
-                        tempObject.SetActive(true);
-                        objects.Add(tempObject);
+                        coin.transform.localEulerAngles += Quaternion.Euler(0, (pos.x + pos.z) * 100,
+                            Mathf.Cos(pos.z) * 11).eulerAngles;
+                        coin.SetActive(true);
+                        objects.Add(coin);
                     }
                 }
             }
@@ -81,47 +81,47 @@ public class PlateauPlane : PlaneScript
             // about 4.6 at 3.5).
             if (vertices[i].y > (3.8f * heightScale) / 5 && Mathf.PerlinNoise((vertices[i].x + 5) / 2, (vertices[i].z + 5) / 2) * 10 < smallFlux)
             {
-                GameObject tempObject = generator.GetComponent<CactusPool>().getObject();
-                if (tempObject != null)
+                GameObject cactus = generator.GetComponent<CactusPool>().getObject();
+                if (cactus != null)
                 {
-                    Vector3 tempPosition = new Vector3(scaledX, vertices[i].y, scaledZ);
-                    tempObject.transform.position = tempPosition;
-                    tempObject.transform.localRotation = Quaternion.Euler(Mathf.Sin(tempPosition.x)*11, 
-                        (tempPosition.x + tempPosition.z) * 100, Mathf.Cos(tempPosition.z)*11);
-                    tempObject.SetActive(true);
-                    objects.Add(tempObject);
+                    Vector3 pos = new Vector3(scaledX, vertices[i].y, scaledZ);
+                    cactus.transform.position = pos;
+                    cactus.transform.localRotation = Quaternion.Euler(Mathf.Sin(pos.x)*11, 
+                        (pos.x + pos.z) * 100, Mathf.Cos(pos.z)*11);
+                    cactus.SetActive(true);
+                    objects.Add(cactus);
                 }
             }
             // Pyramids go on ground below 0.14 * heightScale; under 0.04 * heightScale an upright
             // getObject1 one, otherwise a tilted getObject2 one.
             if (vertices[i].y < (0.7f * heightScale) / 5 && Mathf.PerlinNoise((vertices[i].x + 5) / 2, (vertices[i].z + 5) / 2) * 10 < largeFlux)
             {
-                GameObject tempObject;
+                GameObject pyramid;
                 if (vertices[i].y < (0.2f * heightScale) / 5)
                 {
-                    tempObject = generator.GetComponent<PyramidPool>().getObject1();                    
-                    if (tempObject != null)
+                    pyramid = generator.GetComponent<PyramidPool>().getObject1();                    
+                    if (pyramid != null)
                     {
-                        Vector3 tempPosition = new Vector3(scaledX, vertices[i].y, scaledZ);
-                        tempObject.transform.position = tempPosition;
-                        tempObject.transform.localRotation = Quaternion.Euler(0,
-                            (tempPosition.x + tempPosition.z) * 100, 0);
-                        tempObject.SetActive(true);
-                        objects.Add(tempObject);
+                        Vector3 pos = new Vector3(scaledX, vertices[i].y, scaledZ);
+                        pyramid.transform.position = pos;
+                        pyramid.transform.localRotation = Quaternion.Euler(0,
+                            (pos.x + pos.z) * 100, 0);
+                        pyramid.SetActive(true);
+                        objects.Add(pyramid);
                     }
                 }
                 else
                 {
-                    tempObject = generator.GetComponent<PyramidPool>().getObject2();
-                    if (tempObject != null)
+                    pyramid = generator.GetComponent<PyramidPool>().getObject2();
+                    if (pyramid != null)
                     {
-                        Vector3 tempPosition = new Vector3(scaledX, vertices[i].y, scaledZ);
-                        tempObject.transform.position = tempPosition;
-                        tempObject.transform.localRotation = Quaternion.Euler(
-                            Mathf.Sin(tempPosition.x) * 11, (tempPosition.x + tempPosition.z) * 100,
-                            Mathf.Cos(tempPosition.z) * 11);
-                        tempObject.SetActive(true);
-                        objects.Add(tempObject);
+                        Vector3 pos = new Vector3(scaledX, vertices[i].y, scaledZ);
+                        pyramid.transform.position = pos;
+                        pyramid.transform.localRotation = Quaternion.Euler(
+                            Mathf.Sin(pos.x) * 11, (pos.x + pos.z) * 100,
+                            Mathf.Cos(pos.z) * 11);
+                        pyramid.SetActive(true);
+                        objects.Add(pyramid);
                     }
                 }
             }
