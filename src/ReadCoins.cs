@@ -87,8 +87,7 @@ public class ReadCoins : MonoBehaviour
                             // Resetting the baseline and moving the date to tomorrow stop the same
                             // kilometre paying again today.
                             PlayerPrefs.SetInt(MTB_SAVE, Mathf.RoundToInt(StaticVariables.overall));
-                            System.DateTime tmrw = System.DateTime.Today;
-                            tmrw = tmrw.AddDays(1d);
+                            System.DateTime tmrw = System.DateTime.Today.AddDays(1d);
                             PlayerPrefs.SetString(DOR_SAVE, tmrw.ToShortDateString());
                             distanceText.text += "\nDaily reward earned!";
                         }
