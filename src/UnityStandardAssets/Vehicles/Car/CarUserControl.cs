@@ -83,20 +83,20 @@ namespace UnityStandardAssets.Vehicles.Car
         /// </summary>
         private bool isGrounded()
         {
-            bool flag = false;
+            bool grounded = false;
             WheelCollider[] colliders = m_Car.m_WheelColliders;
             foreach (WheelCollider collider in colliders)
             {
-                if (collider.isGrounded) flag = true;
+                if (collider.isGrounded) grounded = true;
             }
             if (GetComponent<Rigidbody>().velocity.magnitude < 2.5f)
             {
                 if (transform.position.y < 15f)
                 {
-                    flag = true;
+                    grounded = true;
                 }
             }
-            return flag;
+            return grounded;
         }
 
         private void FixedUpdate()
